@@ -86,7 +86,7 @@ namespace Schedule.DAL
         {
             using (var context = new PortalContext())
             {
-                return null;
+                return context.First<ScheduleOrder>(n => n.Code == orderCode);
             }
         }
 
