@@ -1,8 +1,8 @@
 /*
  * The data context of the schedule tables, with the generic helpers that the DAOs call. The
  * connection string comes from the SCHEDULE_DB environment variable and defaults to the MariaDB
- * database that db/start creates on this machine. EF creates the tables from the model when they
- * are missing.
+ * database server that db/start starts on this machine. EF creates the database and its tables
+ * from the model when the database is missing.
  */
 using System;
 using System.Collections.Generic;
@@ -29,6 +29,13 @@ namespace Schedule.DAL
         static PortalContext()
         {
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+            // The connector cannot read the utf8mb3 columns of EF's migration history, so the
+            // model check that reads them is left out and only a missing database is created.
+            Database.SetInitializer<PortalContext>(null);
+            using (var context = new PortalContext())
+            {
+                context.Database.CreateIfNotExists();
+            }
         }
 
         public PortalContext()
