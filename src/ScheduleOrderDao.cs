@@ -141,10 +141,10 @@ namespace Schedule.DAL
                     // than five characters follow GMT, Substring throws and MinValue is returned.
                     gmt = gmt.Substring(0, pos + 8);
                     string pattern = "";
-                    // A "+0" offset strips the GMT letters and selects the zzz pattern, which
-                    // parses an offset such as +0800. Otherwise GMT stays in the text and the
-                    // second pattern matches it as a literal.
-                    if (gmt.IndexOf("+0") != -1)
+                    // A signed offset after GMT strips the GMT letters and selects the zzz
+                    // pattern, which parses an offset such as +0800 or -0500. Otherwise GMT stays
+                    // in the text and the second pattern matches it as a literal.
+                    if (gmt.IndexOf("GMT+") != -1 || gmt.IndexOf("GMT-") != -1)
                     {
                         gmt = gmt.Replace("GMT", "");
                         pattern = "ddd MMM dd yyyy HH':'mm':'ss zzz";

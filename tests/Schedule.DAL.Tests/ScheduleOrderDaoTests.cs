@@ -65,6 +65,7 @@ namespace Schedule.DAL.Tests
             DateTime expected = new DateTimeOffset(2026, 12, 23, 14, 30, 0, TimeSpan.FromHours(8)).LocalDateTime;
 
             Assert.Equal(expected, dao.GMT2Local("Wed Dec 23 2026 14:30:00 GMT+0800 (China Standard Time)"));
+            Assert.Equal(expected, dao.GMT2Local("Wed Dec 23 2026 01:30:00 GMT-0500 (Eastern Standard Time)"));
             Assert.Equal(expected, dao.GMT2Local("Wed Dec 23 14:30:00 UTC+0800 2026"));
             Assert.Equal(DateTime.MinValue, dao.GMT2Local("not a date"));
         }
