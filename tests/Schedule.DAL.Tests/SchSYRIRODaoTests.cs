@@ -11,11 +11,6 @@ namespace Schedule.DAL.Tests
 {
     public class SchSYRIRODaoTests
     {
-        private static DateTime Day(int day)
-        {
-            return new DateTime(2031, 5, day);
-        }
-
         [Fact]
         public void AnnualPlansAreSavedListedPagedAndDeleted()
         {

@@ -20,6 +20,11 @@ namespace Schedule.DAL.Tests
             return Guid.NewGuid().ToString("N");
         }
 
+        internal static DateTime Day(int day, int hour = 0)
+        {
+            return new DateTime(2031, 3, day, hour, 0, 0);
+        }
+
         [Fact]
         public void OrdersAreUpsertedReadPagedAndDeleted()
         {

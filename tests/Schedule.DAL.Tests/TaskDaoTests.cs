@@ -13,11 +13,6 @@ namespace Schedule.DAL.Tests
     {
         private readonly TaskDao dao = new TaskDao();
 
-        private static DateTime Day(int day, int hour = 0)
-        {
-            return new DateTime(2031, 3, day, hour, 0, 0);
-        }
-
         private TaskDB Save(string parentID = null, DateTime? start = null, DateTime? finish = null, string status = "1", string relationID = null, int created = 1)
         {
             return dao.SaveTask(new TaskDB { ID = NewID(), ParentID = parentID, StartDatePlan = start, FinishDatePlan = finish, Status = status, RelationID = relationID, CreationTime = Day(created) });
