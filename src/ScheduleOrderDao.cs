@@ -71,9 +71,7 @@ namespace Schedule.DAL
         {
             using (var context = new PortalContext())
             {
-                ScheduleOrder order = context.Find<ScheduleOrder>(orderID);
-
-                return order;
+                return context.Find<ScheduleOrder>(orderID);
             }
         }
 

@@ -88,9 +88,7 @@ namespace Schedule.DAL
         {
             using (var context = new PortalContext())
             {
-                TaskDB tas = context.First<TaskDB>(n => n.ID == task, "Principal");
-                
-                return tas;
+                return context.First<TaskDB>(n => n.ID == task, "Principal");
             }
         }
 
@@ -130,9 +128,7 @@ namespace Schedule.DAL
             {
                 // An order's summary task is the one with that OrderID and no ParentID. If an
                 // order had several such tasks, only the first is returned.
-                TaskDB tas = context.First<TaskDB>(s => s.OrderID == orderID && String.IsNullOrEmpty(s.ParentID), "Principal");
-
-                return tas;
+                return context.First<TaskDB>(s => s.OrderID == orderID && String.IsNullOrEmpty(s.ParentID), "Principal");
             }
         }
 
@@ -147,9 +143,7 @@ namespace Schedule.DAL
             {
                 // GetUnFinishedTask leaves out every task that has a RelationID, so tasks found
                 // here never appear there.
-                TaskDB tas = context.First<TaskDB>(s => s.RelationID == relationID, "Principal");
-
-                return tas;
+                return context.First<TaskDB>(s => s.RelationID == relationID, "Principal");
             }
         }
 
@@ -162,9 +156,7 @@ namespace Schedule.DAL
         {
             using (var context = new PortalContext())
             {
-                List<TaskDB> tasklog = context.FindAll<TaskDB>((s) => s.OrderID == orderID, "Principal");
-
-                return tasklog;
+                return context.FindAll<TaskDB>((s) => s.OrderID == orderID, "Principal");
             }
         }
         /// <summary>
@@ -176,9 +168,7 @@ namespace Schedule.DAL
         {
             using (var context = new PortalContext())
             {
-                List<TaskDB> tasklog = context.FindAll<TaskDB>((s) => s.ParentID == parentID, "Principal");
-              
-                return tasklog;
+                return context.FindAll<TaskDB>((s) => s.ParentID == parentID, "Principal");
             }
         }
 
@@ -299,7 +289,7 @@ namespace Schedule.DAL
             {
                 if (task != null)
                 {
-                    TaskDB taskDb = this.SaveConvertGanttTask(task, taskDao);
+                    this.SaveConvertGanttTask(task, taskDao);
                 }
             }
 

@@ -70,9 +70,7 @@ namespace Schedule.DAL
             using (var context = new PortalContext())
             {
                 // Matches on TaskID equality only, and names no related entities.
-                List<TaskLog> tasklog = context.FindAll<TaskLog>((s) => s.TaskID == task);
-
-                return tasklog;
+                return context.FindAll<TaskLog>((s) => s.TaskID == task);
             }
         }
 

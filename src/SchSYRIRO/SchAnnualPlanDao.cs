@@ -31,9 +31,7 @@ namespace Schedule.DAL.SchSYRIRO
         {
             using (var context = new PortalContext())
             {
-                SchAnnualInspectionPlan order = context.Find<SchAnnualInspectionPlan>(ID);
-
-                return order;
+                return context.Find<SchAnnualInspectionPlan>(ID);
             }
         }
 
