@@ -82,13 +82,13 @@ namespace Schedule.DAL
         /// <summary>
         /// 得到某一个工作任务
         /// </summary>
-        /// <param name="task">工作任务ID唯一键值</param>
+        /// <param name="taskID">工作任务ID唯一键值</param>
         /// <returns>指定键值对应的工作任务</returns>
-        public TaskDB GetTask(string task)
+        public TaskDB GetTask(string taskID)
         {
             using (var context = new PortalContext())
             {
-                return context.First<TaskDB>(n => n.ID == task, "Principal");
+                return context.First<TaskDB>(n => n.ID == taskID, "Principal");
             }
         }
 

@@ -63,14 +63,14 @@ namespace Schedule.DAL
         /// <summary>
         /// 获得某一个工作任务的所有日志
         /// </summary>
-        /// <param name="task">工作任务ID唯一键值</param>
+        /// <param name="taskID">工作任务ID唯一键值</param>
         /// <returns>特定工作任务的日志信息</returns>
-        public List<TaskLog> GetTaskLogByTask(string task)
+        public List<TaskLog> GetTaskLogByTask(string taskID)
         {
             using (var context = new PortalContext())
             {
                 // Matches on TaskID equality only, and names no related entities.
-                return context.FindAll<TaskLog>((s) => s.TaskID == task);
+                return context.FindAll<TaskLog>((s) => s.TaskID == taskID);
             }
         }
 
@@ -78,20 +78,20 @@ namespace Schedule.DAL
         /// <summary>
         /// 保存日志，如果有ID则更新，如果没有则为新建
         /// </summary>
-        /// <param name="task">日志实体类</param>
-        public TaskLog SaveTaskLog(TaskLog task)
+        /// <param name="log">日志实体类</param>
+        public TaskLog SaveTaskLog(TaskLog log)
         {
             using (var context = new PortalContext())
             {
                 // A log whose ID is already stored is updated. Any other log is inserted with
                 // whatever ID it carries.
-                if (context.Find<TaskLog>(task.ID) != null)
+                if (context.Find<TaskLog>(log.ID) != null)
                 {
-                    return context.Update<TaskLog>(task);
+                    return context.Update<TaskLog>(log);
                 }
                 else
                 {
-                    return context.Insert<TaskLog>(task);
+                    return context.Insert<TaskLog>(log);
                 }
             }
         }

@@ -13,9 +13,9 @@ namespace Schedule.Contract
 
         TaskLog GetTaskLog(string id);
 
-        List<TaskLog> GetTaskLogByTask(string task);
+        List<TaskLog> GetTaskLogByTask(string taskID);
 
-        TaskLog SaveTaskLog(TaskLog task);
+        TaskLog SaveTaskLog(TaskLog log);
 
         void DeleteTaskLog(string ID);
     }

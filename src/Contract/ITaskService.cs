@@ -16,7 +16,7 @@ namespace Schedule.Contract
 
         PagedList<TaskDB> GetTaskByPage(int page, int total);
 
-        TaskDB GetTask(string task);
+        TaskDB GetTask(string taskID);
 
         IEnumerable<TaskDB> GetUnFinishedTask(DateTime datetime);
 
